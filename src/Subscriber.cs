@@ -6,6 +6,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using SymeVik.DataCradle.BusSdk.DataCradleModels;
+using SymeVik.DataCradle.BusSdk.Helpers;
 
 namespace SymeVik.DataCradle.BusSdk
 {
@@ -79,9 +80,9 @@ namespace SymeVik.DataCradle.BusSdk
             // A new wrapper is built even when one already exists; GetOrAdd keeps the first, so
             // callbacks for one queue accumulate on it.
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
-            // "*" matches any single table segment; the table name is not cleaned here, so it must
-            // already match the cleaned form the publisher used.
-            var routingKey = $"casino.blackjack.{tableName}.carddraw";
+            // "*" matches any single table segment; any other table name is cleaned as the publisher
+            // cleans it.
+            var routingKey = $"casino.blackjack.{TableSegment(tableName)}.carddraw";
             queueManager.RegisterCallback(typeof(DcCardDrawnItem), routingKey, "CasinoBlackjackDrawItem", o => callback((DcCardDrawnItem)o));
         }
 
@@ -89,7 +90,7 @@ namespace SymeVik.DataCradle.BusSdk
         {
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
-            var routingKey = $"casino.blackjack.{tableName}.startofshoe";
+            var routingKey = $"casino.blackjack.{TableSegment(tableName)}.startofshoe";
             queueManager.RegisterCallback(typeof(DcStartOfShoeItem), routingKey, "CasinoBlackjackStartOfShoeItem", o => callback((DcStartOfShoeItem)o));
         }
 
@@ -97,7 +98,7 @@ namespace SymeVik.DataCradle.BusSdk
         {
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
-            var routingKey = $"casino.blackjack.{tableName}.newround";
+            var routingKey = $"casino.blackjack.{TableSegment(tableName)}.newround";
             queueManager.RegisterCallback(typeof(DcNewRoundItem), routingKey, "CasinoBlackjackNewRoundItem", o => callback((DcNewRoundItem)o));
         }
 
@@ -105,7 +106,7 @@ namespace SymeVik.DataCradle.BusSdk
         {
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
-            var routingKey = $"casino.blackjack.{tableName}.bootup";
+            var routingKey = $"casino.blackjack.{TableSegment(tableName)}.bootup";
             queueManager.RegisterCallback(typeof(DcBootItem), routingKey, DcBootItem.MessageType, o => callback((DcBootItem)o));
         }
 
@@ -113,7 +114,7 @@ namespace SymeVik.DataCradle.BusSdk
         {
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
-            var routingKey = $"casino.blackjack.{tableName}.liveness";
+            var routingKey = $"casino.blackjack.{TableSegment(tableName)}.liveness";
             queueManager.RegisterCallback(typeof(DcLiveInfoItem), routingKey, "CasinoBlackjackShoeInfoItem", o => callback((DcLiveInfoItem)o));
         }
 
@@ -121,7 +122,7 @@ namespace SymeVik.DataCradle.BusSdk
         {
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
-            var routingKey = $"casino.blackjack.{tableName}.filehash";
+            var routingKey = $"casino.blackjack.{TableSegment(tableName)}.filehash";
             queueManager.RegisterCallback(typeof(DcFileHashesItem), routingKey, "ShoeFileHashes", o => callback((DcFileHashesItem)o));
         }
 
@@ -129,9 +130,12 @@ namespace SymeVik.DataCradle.BusSdk
         {
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
-            var routingKey = $"casino.blackjack.{tableName}.error";
+            var routingKey = $"casino.blackjack.{TableSegment(tableName)}.error";
             queueManager.RegisterCallback(typeof(DcErrorItem), routingKey, "CasinoBlackjackErrorItem", o => callback((DcErrorItem)o));
         }
+
+        private static string TableSegment(string tableName) =>
+            tableName == "*" ? tableName : RoutingHelpers.RouteKeyClean(tableName);
 
         /// <summary>
         /// Must be called after all Subscribe calls; subscriptions registered afterwards are not

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Threading.Tasks;
 using RabbitMQ.Client;
 using SymeVik.DataCradle.BusSdk;
@@ -149,5 +150,29 @@ public class BusTests
             using var channel = connection.CreateModel();
             channel.QueueDelete(queue);
         }
+    }
+
+    [Fact]
+    public async Task TableSubscriptionGetsOnlyItsOwnTable()
+    {
+        using var sdk = SymeVikDataCradleSdkFactory.CreateSdk(AmqpUri, "datacradle.test.table");
+        var own = new ConcurrentQueue<DcNewRoundItem>();
+        var all = new ConcurrentQueue<DcNewRoundItem>();
+        var ownReceived = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        var allReceived = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        sdk.Subscriber.SubscribeNewRound(item => { own.Enqueue(item); ownReceived.TrySetResult(); return Task.CompletedTask; }, "Pit.2/A");
+        sdk.Subscriber.SubscribeNewRound(item =>
+        {
+            all.Enqueue(item);
+            if (all.Count == 2) allReceived.TrySetResult();
+            return Task.CompletedTask;
+        });
+        sdk.Subscriber.Ready();
+        // The other table goes first: were it routed to the "Pit.2/A" queue, it would arrive there first.
+        sdk.Publisher.PublishNewRound(new DcNewRoundItem { TableName = "Pit.3", ShoeDeckId = 3 });
+        sdk.Publisher.PublishNewRound(new DcNewRoundItem { TableName = "Pit.2/A", ShoeDeckId = 2 });
+        await Task.WhenAll(ownReceived.Task, allReceived.Task).WaitAsync(Wait);
+        Assert.Equal(new[] { "Pit.2/A" }, own.Select(item => item.TableName));
+        Assert.Equal(new[] { "Pit.3", "Pit.2/A" }, all.Select(item => item.TableName));
     }
 }
