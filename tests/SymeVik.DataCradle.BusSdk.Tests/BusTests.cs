@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading.Tasks;
 using RabbitMQ.Client;
-using SymeVik.DataCradle.BusSdk;
 using SymeVik.DataCradle.BusSdk.DataCradleModels;
 using Xunit;
 

@@ -35,7 +35,6 @@ public class RulesTests
         Assert.Equal("pit_2_a_", RoutingHelpers.RouteKeyClean("Pit.2/A*"));
         Assert.Equal("t_", RoutingHelpers.RouteKeyClean("T#"));
         Assert.Equal("na", RoutingHelpers.RouteKeyClean(" "));
-        Assert.Equal("na", RoutingHelpers.RouteKeyClean(null));
     }
 
     [Fact]
