@@ -200,9 +200,9 @@ namespace SymeVik.DataCradle.BusSdk
                 var consumer = new AsyncEventingBasicConsumer(Channel);
                 consumer.Received += async (_, ea) =>
                 {
-                    // Messages whose type has no registered callback are acknowledged and
-                    // discarded, because consumption uses auto-ack.
-                    if (_registeredCallbacks.TryGetValue(ea.BasicProperties.Type, out var wrapper))
+                    // Messages with no type, or whose type has no registered callback, are
+                    // acknowledged and discarded, because consumption uses auto-ack.
+                    if (ea.BasicProperties.Type != null && _registeredCallbacks.TryGetValue(ea.BasicProperties.Type, out var wrapper))
                     {
                         await wrapper.InvokeAsync(ea.Body).ConfigureAwait(false);
                     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using RabbitMQ.Client;
 using SymeVik.DataCradle.BusSdk.DataCradleModels;
@@ -173,5 +174,25 @@ public class BusTests
         await Task.WhenAll(ownReceived.Task, allReceived.Task).WaitAsync(Wait);
         Assert.Equal(new[] { "Pit.2/A" }, own.Select(item => item.TableName));
         Assert.Equal(new[] { "Pit.3", "Pit.2/A" }, all.Select(item => item.TableName));
+    }
+
+    [Fact]
+    public async Task MessageWithoutTypeIsDiscardedWithoutFault()
+    {
+        using var sdk = SymeVikDataCradleSdkFactory.CreateSdk(AmqpUri, "datacradle.test.untyped");
+        // The consumer's exceptions surface only as CallbackException on the subscriber's channel.
+        var channel = (IModel)sdk.Subscriber.GetType()
+            .GetField("_channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sdk.Subscriber);
+        var faults = new ConcurrentQueue<Exception>();
+        channel.CallbackException += (_, e) => faults.Enqueue(e.Exception);
+        var received = new TaskCompletionSource<DcCardDrawnItem>(TaskCreationOptions.RunContinuationsAsynchronously);
+        sdk.Subscriber.SubscribeCardDrawn(item => { received.TrySetResult(item); return Task.CompletedTask; });
+        sdk.Subscriber.Ready();
+        var sent = new DcCardDrawnItem { TableName = "T1", DateTimeUtc = Now, CardRank = 'a', CardSuit = 's' };
+        // Deliveries are handled in order, so the untyped one is done with before the typed one arrives.
+        sdk.Publisher.Publish(sent.GenerateRoutingKey(), sent with { CardCount = 1 });
+        sdk.Publisher.PublishCardDrawn(sent);
+        Assert.Equal(sent, await received.Task.WaitAsync(Wait));
+        Assert.Empty(faults);
     }
 }
