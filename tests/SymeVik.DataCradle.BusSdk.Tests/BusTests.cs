@@ -179,20 +179,21 @@ public class BusTests
     [Fact]
     public async Task MessageWithoutTypeIsDiscardedWithoutFault()
     {
-        using var sdk = SymeVikDataCradleSdkFactory.CreateSdk(AmqpUri, "datacradle.test.untyped");
-        // The consumer's exceptions surface only as CallbackException on the subscriber's channel.
-        var channel = (IModel)sdk.Subscriber.GetType()
-            .GetField("_channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sdk.Subscriber);
         var faults = new ConcurrentQueue<Exception>();
-        channel.CallbackException += (_, e) => faults.Enqueue(e.Exception);
-        var received = new TaskCompletionSource<DcCardDrawnItem>(TaskCreationOptions.RunContinuationsAsynchronously);
-        sdk.Subscriber.SubscribeCardDrawn(item => { received.TrySetResult(item); return Task.CompletedTask; });
-        sdk.Subscriber.Ready();
         var sent = new DcCardDrawnItem { TableName = "T1", DateTimeUtc = Now, CardRank = 'a', CardSuit = 's' };
-        // Deliveries are handled in order, so the untyped one is done with before the typed one arrives.
-        sdk.Publisher.Publish(sent.GenerateRoutingKey(), sent with { CardCount = 1 });
-        sdk.Publisher.PublishCardDrawn(sent);
-        Assert.Equal(sent, await received.Task.WaitAsync(Wait));
+        var got = await RoundTrip<DcCardDrawnItem>("datacradle.test.untyped", (s, cb) =>
+        {
+            // The consumer's exceptions surface only as CallbackException on the subscriber's channel.
+            var channel = (IModel)s.GetType().GetField("_channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s);
+            channel.CallbackException += (_, e) => faults.Enqueue(e.Exception);
+            s.SubscribeCardDrawn(cb);
+        }, p =>
+        {
+            // Deliveries are handled in order, so the untyped one is done with before the typed one arrives.
+            p.Publish(sent.GenerateRoutingKey(), sent with { CardCount = 1 });
+            p.PublishCardDrawn(sent);
+        });
+        Assert.Equal(sent, got);
         Assert.Empty(faults);
     }
 }
