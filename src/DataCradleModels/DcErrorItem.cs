@@ -81,9 +81,7 @@ public record DcErrorItem : DcBaseRecord
         builder.Append("ErrorCode = ");
         builder.Append(ErrorCode.ToString());
         builder.Append(", ErrorMessage = ");
-        // The object cast uses the Append(object) overload, which appends nothing for null instead
-        // of failing.
-        builder.Append((object?)ErrorMessage);
+        builder.Append(ErrorMessage);
         return true;
     }
     #endregion

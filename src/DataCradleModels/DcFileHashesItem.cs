@@ -82,9 +82,9 @@ public record DcFileHashesItem : DcBaseRecord
         builder.Append("FileHashes = ");
         // An array has no content-aware ToString, so this prints the array type name rather than
         // each DcFileHashInfo; print the entries one by one if their contents are needed.
-        builder.Append((object?)FileHashes);
+        builder.Append(FileHashes);
         builder.Append(", DataCradleVersion = ");
-        builder.Append((object?)DataCradleVersion);
+        builder.Append(DataCradleVersion);
         return true;
     }
     #endregion
@@ -165,11 +165,11 @@ public record DcFileHashInfo
         // DcFileHashInfo has no base record, so there is no leading base call and no comma check
         // here.
         builder.Append("FileName = ");
-        builder.Append((object?)FileName);
+        builder.Append(FileName);
         builder.Append(", FileHash = ");
-        builder.Append((object?)FileHash);
+        builder.Append(FileHash);
         builder.Append(", HashType = ");
-        builder.Append((object?)HashType);
+        builder.Append(HashType);
         return true;
     }
     #endregion

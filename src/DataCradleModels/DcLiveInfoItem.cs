@@ -113,7 +113,7 @@ public record DcLiveInfoItem : DcBaseRecord
         builder.Append(", IpAddress = ");
         // IpAddress has a public setter, unlike the init-only fields, so it can change after the
         // record is built and between two prints.
-        builder.Append((object?)IpAddress);
+        builder.Append(IpAddress);
         return true;
     }
     #endregion
