@@ -57,40 +57,39 @@ namespace SymeVik.DataCradle.BusSdk
 
         public void PublishCardDrawn(DcCardDrawnItem dcCardDrawnItem)
         {
-            // These type strings must match those passed to RegisterCallback in the subscriber, or
-            // messages are silently dropped.
-            Publish(dcCardDrawnItem.GenerateRoutingKey(), dcCardDrawnItem, "CasinoBlackjackDrawItem");
+            // Each record's MessageType constant is shared with the subscriber's registration, so
+            // publisher and subscriber cannot drift apart.
+            Publish(dcCardDrawnItem.GenerateRoutingKey(), dcCardDrawnItem, DcCardDrawnItem.MessageType);
         }
 
         public void PublishStartOfShoe(DcStartOfShoeItem dcStartOfShoeItem)
         {
-            Publish(dcStartOfShoeItem.GenerateRoutingKey(), dcStartOfShoeItem, "CasinoBlackjackStartOfShoeItem");
+            Publish(dcStartOfShoeItem.GenerateRoutingKey(), dcStartOfShoeItem, DcStartOfShoeItem.MessageType);
         }
 
         public void PublishNewRound(DcNewRoundItem dcNewRoundItem)
         {
-            Publish(dcNewRoundItem.GenerateRoutingKey(), dcNewRoundItem, "CasinoBlackjackNewRoundItem");
+            Publish(dcNewRoundItem.GenerateRoutingKey(), dcNewRoundItem, DcNewRoundItem.MessageType);
         }
 
         public void PublishCradleBoot(DcBootItem dcBootItem)
         {
-            // Boot uses the shared constant so publisher and subscriber cannot drift apart.
             Publish(dcBootItem.GenerateRoutingKey(), dcBootItem, DcBootItem.MessageType);
         }
 
         public void PublishCradleInfo(DcLiveInfoItem dcLiveInfoItem)
         {
-            Publish(dcLiveInfoItem.GenerateRoutingKey(), dcLiveInfoItem, "CasinoBlackjackShoeInfoItem");
+            Publish(dcLiveInfoItem.GenerateRoutingKey(), dcLiveInfoItem, DcLiveInfoItem.MessageType);
         }
 
         public void PublishCradleError(DcErrorItem dcErrorItem)
         {
-            Publish(dcErrorItem.GenerateRoutingKey(), dcErrorItem, "CasinoBlackjackErrorItem");
+            Publish(dcErrorItem.GenerateRoutingKey(), dcErrorItem, DcErrorItem.MessageType);
         }
 
         public void PublishCradleFileHashes(DcFileHashesItem dcFileHashesItem)
         {
-            Publish(dcFileHashesItem.GenerateRoutingKey(), dcFileHashesItem, "ShoeFileHashes");
+            Publish(dcFileHashesItem.GenerateRoutingKey(), dcFileHashesItem, DcFileHashesItem.MessageType);
         }
     }
 }

@@ -83,7 +83,7 @@ namespace SymeVik.DataCradle.BusSdk
             // "*" matches any single table segment; any other table name is cleaned as the publisher
             // cleans it.
             var routingKey = $"casino.blackjack.{TableSegment(tableName)}.carddraw";
-            queueManager.RegisterCallback(typeof(DcCardDrawnItem), routingKey, "CasinoBlackjackDrawItem", o => callback((DcCardDrawnItem)o));
+            queueManager.RegisterCallback(typeof(DcCardDrawnItem), routingKey, DcCardDrawnItem.MessageType, o => callback((DcCardDrawnItem)o));
         }
 
         public void SubscribeStartOfShoe(Func<DcStartOfShoeItem, Task> callback, string tableName = "*", string queueName = null)
@@ -91,7 +91,7 @@ namespace SymeVik.DataCradle.BusSdk
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
             var routingKey = $"casino.blackjack.{TableSegment(tableName)}.startofshoe";
-            queueManager.RegisterCallback(typeof(DcStartOfShoeItem), routingKey, "CasinoBlackjackStartOfShoeItem", o => callback((DcStartOfShoeItem)o));
+            queueManager.RegisterCallback(typeof(DcStartOfShoeItem), routingKey, DcStartOfShoeItem.MessageType, o => callback((DcStartOfShoeItem)o));
         }
 
         public void SubscribeNewRound(Func<DcNewRoundItem, Task> callback, string tableName = "*", string queueName = null)
@@ -99,7 +99,7 @@ namespace SymeVik.DataCradle.BusSdk
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
             var routingKey = $"casino.blackjack.{TableSegment(tableName)}.newround";
-            queueManager.RegisterCallback(typeof(DcNewRoundItem), routingKey, "CasinoBlackjackNewRoundItem", o => callback((DcNewRoundItem)o));
+            queueManager.RegisterCallback(typeof(DcNewRoundItem), routingKey, DcNewRoundItem.MessageType, o => callback((DcNewRoundItem)o));
         }
 
         public void SubscribeCradleBoot(Func<DcBootItem, Task> callback, string tableName = "*", string queueName = null)
@@ -115,7 +115,7 @@ namespace SymeVik.DataCradle.BusSdk
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
             var routingKey = $"casino.blackjack.{TableSegment(tableName)}.liveness";
-            queueManager.RegisterCallback(typeof(DcLiveInfoItem), routingKey, "CasinoBlackjackShoeInfoItem", o => callback((DcLiveInfoItem)o));
+            queueManager.RegisterCallback(typeof(DcLiveInfoItem), routingKey, DcLiveInfoItem.MessageType, o => callback((DcLiveInfoItem)o));
         }
 
         public void SubscribeCradleHashes(Func<DcFileHashesItem, Task> callback, string tableName = "*", string queueName = null)
@@ -123,7 +123,7 @@ namespace SymeVik.DataCradle.BusSdk
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
             var routingKey = $"casino.blackjack.{TableSegment(tableName)}.filehash";
-            queueManager.RegisterCallback(typeof(DcFileHashesItem), routingKey, "ShoeFileHashes", o => callback((DcFileHashesItem)o));
+            queueManager.RegisterCallback(typeof(DcFileHashesItem), routingKey, DcFileHashesItem.MessageType, o => callback((DcFileHashesItem)o));
         }
 
         public void SubscribeCradleError(Func<DcErrorItem, Task> callback, string tableName = "*", string queueName = null)
@@ -131,7 +131,7 @@ namespace SymeVik.DataCradle.BusSdk
             var queue = DeclareQueue(queueName);
             var queueManager = _registeredQueues.GetOrAdd(queue, new QueueManagerWrapper(_channel, _exchangeName, queue));
             var routingKey = $"casino.blackjack.{TableSegment(tableName)}.error";
-            queueManager.RegisterCallback(typeof(DcErrorItem), routingKey, "CasinoBlackjackErrorItem", o => callback((DcErrorItem)o));
+            queueManager.RegisterCallback(typeof(DcErrorItem), routingKey, DcErrorItem.MessageType, o => callback((DcErrorItem)o));
         }
 
         private static string TableSegment(string tableName) =>
