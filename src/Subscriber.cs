@@ -228,12 +228,12 @@ namespace SymeVik.DataCradle.BusSdk
 
         private class CallbackWrapper
         {
-            private Type _messageType;
+            private Type _dataType;
             private Func<object, Task> _callback;
 
-            public CallbackWrapper(Type messageType, Func<object, Task> callback)
+            public CallbackWrapper(Type dataType, Func<object, Task> callback)
             {
-                _messageType = messageType;
+                _dataType = dataType;
                 _callback = callback;
             }
 
@@ -241,7 +241,7 @@ namespace SymeVik.DataCradle.BusSdk
             {
                 // Deserialization uses the type recorded at registration; a body that does not fit
                 // it throws inside the consumer.
-                var message = MessagePackSerializer.Deserialize(_messageType, body, MsgPackOptions);
+                var message = MessagePackSerializer.Deserialize(_dataType, body, MsgPackOptions);
                 if (message == null) return;
                 await _callback(message);
             }
